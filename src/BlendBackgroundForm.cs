@@ -53,10 +53,9 @@ namespace Launcher
         internal BlendBackgroundForm()
             : base()
         {
-            // Refreshing starts paused, so RefreshBackground does nothing until ResumeRefresh is
-            // called.
+            // Refreshing starts unpaused, so a form draws itself from its first RefreshBackground.
             this.InitializeComponent();
-            this.updatePaused = !false;
+            this.updatePaused = false;
             this.blendAlpha = 255;
             this.enableBodyMove = true;
             this.monitorEnabled = false;

@@ -22,7 +22,7 @@ namespace Launcher
             CurrentCookie = new CookieContainer();
             // The agent is chosen once per instance, so every request from the same session sends
             // the same User-Agent.
-            userAgentIndex = IndexProvider.GetIndex(userAgents.Length);
+            userAgentIndex = IndexProvider.Next(userAgents.Length);
         }
         static HttpSession()
         {

@@ -87,9 +87,9 @@ namespace Launcher
                     InstallPathResolver.cachedLauncherPath = StringHolder.Text;
                 }
             }
-            // Convert.ToString(0) yields "0". The registry search runs only when the cached path
-            // is null or that text.
-            if (InstallPathResolver.cachedLauncherPath == null || InstallPathResolver.cachedLauncherPath.Equals(Convert.ToString(0x0)))
+            // Convert.ToString(0) yields "0". The registry search runs while the cached path is
+            // unresolved (null or empty) or that text.
+            if (string.IsNullOrEmpty(InstallPathResolver.cachedLauncherPath) || InstallPathResolver.cachedLauncherPath.Equals(Convert.ToString(0x0)))
             {
                 // Keys are tried in array order, and the first value naming a folder that holds
                 // the executable wins.

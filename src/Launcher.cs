@@ -178,7 +178,7 @@ namespace Launcher {
             // 
             this.AutoScaleMode = (System.Windows.Forms.AutoScaleMode)IntConstants.Constant(3996);
             this.BackgroundImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(15937)))));
-            this.IconImage = ImageUnbox.ToImage(resources.GetObject(StringTable.Get(15980)));
+            this.BackgroundBitmap = ImageUnbox.ToImage(resources.GetObject(StringTable.Get(15980)));
             this.ClientSize = new System.Drawing.Size(IntConstants.Constant(4000), IntConstants.Constant(4004));
             this.Controls.Add(this.closeButton);
             this.Controls.Add(this.okButton);
@@ -448,7 +448,7 @@ namespace Launcher {
                 while (this.IsDisposed == false) {
                     if (this.workerThread != null && this.workerThread.ThreadState != (System.Threading.ThreadState)IntConstants.Constant(4056)) {
                         // クロック待機
-                        System.Threading.Thread.Sleep(IntConstants.Constant(4052));
+                        System.Threading.Thread.Sleep(this.MonitorClockMillis);
                         continue;
                     }
                     // スレッド停止時に抜ける

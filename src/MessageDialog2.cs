@@ -51,7 +51,7 @@ namespace Launcher
 			this.buttonOk.Size = new Size(36, 23);
 			this.buttonOk.TabIndex = 0;
 			this.buttonOk.UseVisualStyleBackColor = true;
-			this.buttonOk.MouseClick += new MouseEventHandler(this.titlebar_MouseClick);
+			this.buttonOk.MouseClick += new MouseEventHandler(this.buttonOk_MouseClick);
 			this.titlebarClose.BackColor = Color.Transparent;
 			this.titlebarClose.BackgroundImage = ImageUnbox.ToImage(resources.GetObject("titlebarCloseUp"));
 			this.titlebarClose.BackgroundImageLayout = ImageLayout.None;
@@ -75,7 +75,7 @@ namespace Launcher
 			this.titlebar.Name = "titlebar";
 			this.titlebar.Size = new Size(349, 25);
 			this.titlebar.TabIndex = 3;
-			this.titlebar.MouseClick += new MouseEventHandler(this.titlebarClose_MouseClick);
+			this.titlebar.MouseClick += new MouseEventHandler(this.titlebar_MouseClick);
 			this.lblMessage.BackColor = Color.Transparent;
 			this.lblMessage.BackgroundImage = ImageUnbox.ToImage(resources.GetObject("message_Background"));
 			this.lblMessage.BackgroundImageLayout = ImageLayout.None;
@@ -83,7 +83,7 @@ namespace Launcher
 			this.lblMessage.HorzAlignment = StringAlignment.Center;
 			this.lblMessage.HoverImage = ImageHolder.Image;
 			this.lblMessage.LabelColor = Color.White;
-			this.lblMessage.LabelFont = new Font(Resources.CysaNoFont, 9f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			this.lblMessage.LabelFont = new Font(Resources2.CysaNoFont, 9f, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.lblMessage.LabelMessage = "MessageBox";
 			this.lblMessage.Location = new Point(0, 27);
 			this.lblMessage.MovableTitleBar = false;
@@ -94,7 +94,7 @@ namespace Launcher
 			this.AcceptButton = this.buttonOk;
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.BackgroundImage = ImageUnbox.ToImage(resources.GetObject("MessageBox_background"));
-			this.BlendImage = ImageUnbox.ToImage(resources.GetObject("MessageBox_blendImage"));
+			this.BackgroundBitmap = ImageUnbox.ToImage(resources.GetObject("MessageBox_blendImage"));
 			this.ClientSize = new Size(349, 119);
 			this.Controls.Add(this.buttonOk);
 			this.Controls.Add(this.titlebarClose);
@@ -112,8 +112,7 @@ namespace Launcher
 			this.InvokeGotFocus(this.titlebar, e);
 		}
 		/// <summary>
-		/// Also wired to the title bar, so a left click on either closes the dialog; other mouse
-		/// buttons are ignored.
+		/// A left click closes the dialog; other mouse buttons are ignored.
 		/// </summary>
 		private void titlebarClose_MouseClick(object sender, MouseEventArgs e)
 		{

@@ -21,23 +21,23 @@ namespace Launcher
 
          sysAppContext = new System.Windows.Forms.ApplicationContext();
 
-         int settingData = FileHelper.ReadValue(AppConstants.LauncherFileName);
+         int settingData = FileHelper.GetRunningProcessId(AppConstants.LauncherFileName);
 
          // A stored value above 48 (49 or more) makes the user confirm before going on.
          if(settingData > 48)
          {
-            if(AppServices.GetInstance().ConfirmMessage(StringTable.GetString(592)))
+            if(MessageBoxHelper.ConfirmMessage(StringTable.GetString(592)))
             {
-               FileHelper.WriteValue(AppConstants.LauncherFileName, settingData);
+               FileHelper.DeletePidFile(AppConstants.LauncherFileName, settingData);
             }
             else
             {
-               FileHelper.Exit();
+               FileHelper.KillCurrentProcess();
                return;
             }
          }
 
-         FileHelper.UpdateValue(AppConstants.LauncherFileName);
+         FileHelper.WritePidFile(AppConstants.LauncherFileName);
          // This is registered last, so types from the bundled libraries can only resolve after
          // this line has run.
          AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
@@ -65,7 +65,7 @@ namespace Launcher
 
       private void Reset()
       {
-         FileHelper.WriteValue(AppConstants.LauncherFileName);
+         FileHelper.DeletePidFile(AppConstants.LauncherFileName);
       }
 
       internal string GetExecutablePath()
@@ -187,7 +187,7 @@ namespace Launcher
          {
             Logger.GetInstance().LogMessage("MainEntry에 문제가 발생하였습니다");
             Logger.GetInstance().LogException(ex);
-            AppServices.GetInstance().ShowMessage("프로그램 실행 감지중 문제가 발생하였습니다.\n관리자에게 문의하시기 바랍니다.");
+            MessageBoxHelper.ShowMessage("프로그램 실행 감지중 문제가 발생하였습니다.\n관리자에게 문의하시기 바랍니다.");
          }
          finally
          {

@@ -42,6 +42,14 @@ namespace Launcher
             }
         }
 
+        internal static string CysaNoFont
+        {
+            get
+            {
+                return ResourceManager.GetString("CysaNoFont", resourceCulture);
+            }
+        }
+
         internal static System.Drawing.Bitmap fastping
         {
             get

@@ -55,5 +55,9 @@ namespace Launcher
             var text = Encoding.Unicode.GetString(data, a, b);
             return string.Intern(text);
         }
+        internal static string Get(int a)
+        {
+            return GetString(a);
+        }
     }
 }

@@ -1,0 +1,160 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using QuavaVel.CommonUI.Controls;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    public class FormTests
+    {
+        sealed class CountingForm : BlendBackgroundForm
+        {
+            internal int Refreshes;
+
+            internal override void RefreshBackground()
+            {
+                Refreshes++;
+                base.RefreshBackground();
+            }
+        }
+
+        static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        static void LeftClick(Control control)
+        {
+            Raise(control, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+        }
+
+        /// <summary>
+        /// Runs show, answers the first form of type T that it opens, and tells whether the answer
+        /// closed it; a form still open two seconds later is closed here.
+        /// </summary>
+        static bool Answer<T>(Action show, Action<T> answer) where T : Form
+        {
+            T shown = null;
+            int ticks = 0;
+            bool closedByAnswer = true;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    if (shown == null)
+                    {
+                        shown = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+                        if (shown != null) answer(shown);
+                    }
+                    else if (++ticks == 20)
+                    {
+                        closedByAnswer = false;
+                        shown.Close();
+                    }
+                };
+                timer.Start();
+                show();
+            }
+            Assert.NotNull(shown);
+            return closedByAnswer;
+        }
+
+        [Fact]
+        public void ShowMessage_shows_the_message_and_closes_on_OK_but_not_on_the_title_bar()
+        {
+            string message = null;
+            bool openAfterTitleBarClick = false;
+
+            Assert.True(Answer<MessageDialog2>(() => MessageBoxHelper.ShowMessage("Update finished"), dialog =>
+            {
+                message = ((BlendLabel)dialog.Controls["lblMessage"]).LabelMessage;
+                LeftClick(dialog.Controls["titlebar"]);
+                openAfterTitleBarClick = dialog.Visible;
+                LeftClick(dialog.Controls["buttonOk"]);
+            }));
+            Assert.Equal("Update finished", message);
+            Assert.True(openAfterTitleBarClick);
+        }
+
+        [Fact]
+        public void ShowWarning_shows_the_message_and_closes_on_the_close_button()
+        {
+            string message = null;
+
+            Assert.True(Answer<MessageDialog2>(() => MessageBoxHelper.ShowWarning("Disk full"), dialog =>
+            {
+                message = ((BlendLabel)dialog.Controls["lblMessage"]).LabelMessage;
+                LeftClick(dialog.Controls["titlebarClose"]);
+            }));
+            Assert.Equal("Disk full", message);
+        }
+
+        [Fact]
+        public void The_standard_box_opens_when_the_custom_one_is_off()
+        {
+            MessageBoxHelper.IsCustomMessageBox = false;
+            try
+            {
+                Form shown = null;
+                Answer<Form>(() => MessageBoxHelper.ShowWarning("Disk full"), box => { shown = box; box.Close(); });
+                Assert.IsNotType<MessageDialog2>(shown);
+            }
+            finally
+            {
+                MessageBoxHelper.IsCustomMessageBox = true;
+            }
+        }
+
+        [Fact]
+        public void Hovering_a_blend_button_with_a_hover_image_refreshes_the_form()
+        {
+            using (CountingForm form = new CountingForm { ClientSize = new Size(40, 40) })
+            using (Bitmap baseImage = new Bitmap(20, 20))
+            using (Bitmap hoverImage = new Bitmap(20, 20))
+            {
+                BlendButton button = new BlendButton { BaseImage = baseImage, HoverImage = hoverImage, Size = new Size(20, 20) };
+                form.Controls.Add(button);
+                form.Show();
+                Assert.True(form.Visible);
+                int refreshes = form.Refreshes;
+
+                Raise(button, "OnMouseEnter", EventArgs.Empty);
+                Assert.Equal(refreshes + 1, form.Refreshes);
+                Assert.Same(hoverImage, button.GetResizableRectImage());
+                Assert.NotNull(form.BackgroundBitmap);
+
+                Raise(button, "OnMouseLeave", EventArgs.Empty);
+                Assert.Equal(refreshes + 2, form.Refreshes);
+                Assert.Same(baseImage, button.GetResizableRectImage());
+            }
+        }
+
+        [Fact]
+        public void StartMonitor_runs_the_action_on_a_worker_thread()
+        {
+            using (BlendBackgroundForm form = new BlendBackgroundForm { ClientSize = new Size(40, 40) })
+            using (ManualResetEvent ran = new ManualResetEvent(false))
+            {
+                form.Show();
+                Assert.True(form.Visible);
+                int workerThread = Thread.CurrentThread.ManagedThreadId;
+                form.SetMonitorEnabled(true);
+
+                Assert.True(form.StartMonitor(worker => { workerThread = Thread.CurrentThread.ManagedThreadId; ran.Set(); }, null, null));
+
+                Assert.True(ran.WaitOne(5000));
+                Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, workerThread);
+                // Let the worker's last call reach this thread before the form goes.
+                for (int i = 0; i < 50; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            }
+        }
+    }
+}
