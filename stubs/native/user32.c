@@ -1,9 +1,12 @@
-/* Stand-in for the Windows user32 and gdi32 entry points that NativeMethods declares, which can't
- * be had off Windows. It draws nothing: every call succeeds on handles that stand for nothing, and
- * no hook is ever called. Built by build.sh into libuser32.so; the Mono config that build.sh writes
- * points gdi32 at the same library. */
+/* Stand-in for the Windows user32 and gdi32 entry points that NativeMethods declares, and for
+ * kernel32's GetCurrentThreadId, which can't be had off Windows. It draws nothing: every call
+ * succeeds on handles that stand for nothing, and no hook is ever called. Built by build.sh into
+ * libuser32.so; the Mono config that build.sh writes points gdi32 and GetCurrentThreadId at the
+ * same library. */
+#define _GNU_SOURCE
 #include <stdint.h>
 #include <string.h>
+#include <unistd.h>
 
 typedef void *HANDLE;
 
@@ -36,3 +39,5 @@ int32_t DeleteDC(HANDLE dc) { return 1; }
 HANDLE SelectObject(HANDLE dc, HANDLE object) { return 0; }
 
 int32_t DeleteObject(HANDLE object) { return 1; }
+
+uint32_t GetCurrentThreadId(void) { return (uint32_t) gettid(); }
