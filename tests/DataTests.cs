@@ -38,12 +38,14 @@ namespace Launcher.Tests
         }
 
         [Fact]
-        public void ServerInfo_IsValid_runs_on_complete_and_incomplete_data()
+        public void ServerInfo_IsValid_answers_complete_and_incomplete_data_without_throwing()
         {
-            JsonConvert.DeserializeObject<ServerInfo>(ServerJson).IsValid();
-            JsonConvert.DeserializeObject<ServerInfo>(@"{ ""1"": ""Test server"" }").IsValid();
-            JsonConvert.DeserializeObject<ServerInfo>(@"{ ""1"": ""Test server"", ""3"": {}, ""4"": { ""1"": ""patch.bin"" } }").IsValid();
-            new ServerInfo().IsValid();
+            // On the blank tables every check answers with its table constant, 0, so false; the
+            // missing-key cases fail if a null test no longer stands ahead of its read.
+            Assert.False(JsonConvert.DeserializeObject<ServerInfo>(ServerJson).IsValid());
+            Assert.False(JsonConvert.DeserializeObject<ServerInfo>(@"{ ""1"": ""Test server"" }").IsValid());
+            Assert.False(JsonConvert.DeserializeObject<ServerInfo>(@"{ ""1"": ""Test server"", ""3"": {}, ""4"": { ""1"": ""patch.bin"" } }").IsValid());
+            Assert.False(new ServerInfo().IsValid());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -61,6 +62,18 @@ namespace Launcher.Tests
             }
             Assert.NotNull(shown);
             return closedByAnswer;
+        }
+
+        static bool LogHolds(string logFile, string text)
+        {
+            try
+            {
+                return File.ReadAllText(logFile).Contains(text);
+            }
+            catch (IOException)
+            {
+                return false;
+            }
         }
 
         [Fact]
@@ -131,6 +144,28 @@ namespace Launcher.Tests
                 Assert.Equal(refreshes + 2, form.Refreshes);
                 Assert.Same(baseImage, button.GetResizableRectImage());
             }
+        }
+
+        [Fact]
+        public void The_splash_takes_its_frame_size_and_its_worker_logs_the_failed_fetch()
+        {
+            string logFile = Path.Combine("Log", DateTime.Now.ToString("yyyyMMdd") + ".txt");
+            if (File.Exists(logFile)) File.Delete(logFile);
+            SplashForm splash = new SplashForm();
+            Assert.Equal(Resources2.frame_real.Size, splash.ClientSize);
+
+            splash.Show();
+            // Nothing is pumped until the worker has logged, so no close from the monitor can
+            // abort it first; then a close that the monitor sent has two seconds to come.
+            for (int i = 0; i < 500 && !LogHolds(logFile, "Launcher.HttpSession"); i++) Thread.Sleep(20);
+            for (int i = 0; i < 200 && !splash.IsDisposed; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            if (!splash.IsDisposed) LauncherContext.GetInstance().CloseForm(splash);
+
+            Assert.Contains("TypeInitializationException: The type initializer for 'Launcher.HttpSession' threw an exception.", File.ReadAllText(logFile));
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -74,6 +76,36 @@ namespace Launcher.Tests
             Assert.Equal("HtmlAgilityPack", library.GetName().Name);
             Assert.Equal(string.Empty, library.Location);
             Assert.Throws<FileNotFoundException>(() => Assembly.Load("Launcher.Tests.NoSuchLibrary"));
+        }
+
+        [Fact]
+        public void Logger_creates_the_day_file_in_Log_and_appends_exceptions_and_messages()
+        {
+            if (Directory.Exists("Log")) Directory.Delete("Log", true);
+
+            Logger.GetInstance().LogException(new InvalidOperationException("first failure"));
+            Logger.GetInstance().LogMessage("second note");
+
+            string log = File.ReadAllText(Path.Combine("Log", DateTime.Now.ToString("yyyyMMdd") + ".txt"));
+            Assert.Contains("System.InvalidOperationException: first failure", log);
+            Assert.True(log.IndexOf("second note") > log.IndexOf("first failure"));
+        }
+
+        [Fact]
+        public void StepRunner_passes_each_value_and_the_last_once_more_and_Lock_waits_for_it()
+        {
+            List<int> after = new List<int>();
+            int actions = 0;
+            using (ManualResetEvent started = new ManualResetEvent(false))
+            {
+                StepRunner runner = StepRunner.Run(1, 3, 1, 10, value => { actions++; started.Set(); }, after.Add);
+                // The worker holds the lock from before its first action until its last call.
+                Assert.True(started.WaitOne(5000));
+                Assert.Same(runner, runner.Lock());
+            }
+            Assert.Equal(new[] { 1, 2, 3, 3 }, after);
+            // The inner range reads 0 to 0 on the blank tables: one step per value, one at the end.
+            Assert.Equal(4, actions);
         }
 
         [Fact]
