@@ -1,7 +1,7 @@
 namespace Launcher
 {
     /// <summary>
-    /// One download for HttpSession.Download: where from, where to, and whether it has completed.
+    /// One download for HttpSession.Download: where from and where to.
     /// </summary>
     internal sealed class RequestInfo
     {
@@ -15,16 +15,9 @@ namespace Launcher
 
         string filePath;
 
-        bool completed;
-
         internal string URL
         {
             get { return url; }
-        }
-
-        internal bool IsCompleted
-        {
-            get { return completed; }
         }
 
         internal string GetFilePath()
@@ -32,9 +25,12 @@ namespace Launcher
             return filePath;
         }
 
+        /// <summary>
+        /// Called once the download has written its file. Nothing reads that yet, so nothing is
+        /// kept.
+        /// </summary>
         internal void Complete()
         {
-            completed = true;
         }
     }
 }
