@@ -404,8 +404,9 @@ namespace Launcher
         /// </summary>
         internal void PauseAndRefresh()
         {
-            updatePaused = true;
+            // The refresh runs before the flag is set, or RefreshBackground would return at once.
             RefreshBackground();
+            updatePaused = true;
         }
 
         /// <summary>
@@ -483,6 +484,12 @@ namespace Launcher
                 monitorWorker.Dispose();
                 monitorWorker = null;
             }
+            // The form owns its background bitmap, as the setter shows by disposing replaced ones.
+            if (disposing && backgroundBitmap != null)
+            {
+                backgroundBitmap.Dispose();
+                backgroundBitmap = null;
+            }
             base.Dispose(disposing);
         }
 
@@ -499,8 +506,8 @@ namespace Launcher
             set
             {
                 // The old image is disposed only after the refresh, so the new one is rendered
-                // before the old one goes away. A null value makes RefreshBackground create a
-                // blank bitmap.
+                // before the old one goes away, and not at all when it is the new one. A null value
+                // makes RefreshBackground create a blank bitmap.
                 Image w__OldBitmap = backgroundBitmap;
                 backgroundBitmap = value;
                 if (this.DesignMode)
@@ -508,7 +515,7 @@ namespace Launcher
                     this.BackgroundImage = backgroundBitmap;
                 }
                 this.RefreshBackground();
-                if (w__OldBitmap != null)
+                if (w__OldBitmap != null && w__OldBitmap != value)
                 {
                     w__OldBitmap.Dispose();
                 }

@@ -57,7 +57,7 @@ namespace Launcher
         }
 
         /// <summary>
-        /// An empty array when no data came, so a failed download still writes a file.
+        /// An empty array when no data came, so a failed fetch reads as empty text.
         /// </summary>
         internal byte[] GetResponseBytes()
         {

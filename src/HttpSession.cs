@@ -136,6 +136,12 @@ namespace Launcher
             if (!string.IsNullOrEmpty(Referrer)) {
                 request.Referer = Referrer;
             }
+            // Headers and the timeout are set here, before CreateBodyRequest opens and writes the
+            // body stream, so they also hold for a POST body.
+            foreach (var kvp in AddHeadersData) {
+                request.Headers.Add(kvp.Key, kvp.Value);
+            }
+            request.Timeout = IntConstants.Constant(524);
             return request;
         }
         private HttpWebRequest CreateQueryRequest(string URL, string Query, bool IsGet, string Referrer)
@@ -182,9 +188,12 @@ namespace Launcher
         }
         internal int Download(string Url, string filename, bool en, Dictionary<string, string> AddData, bool IsGet, string Referrer)
         {
-            // Fetch catches request failures instead of throwing, so a file is still written here
-            // after a failed request.
+            // Fetch catches request failures instead of throwing. A failed request leaves no status
+            // code, or no data when reading failed, so it throws here and no file is written.
             var result = Fetch(Url, AddData, IsGet, Referrer);
+            if (result.StatusCode == 0 || result.ResponseData == null) {
+                throw new WebException(StringJoiner2.Concatenate("Download failed: ", Url));
+            }
             var data = result.GetResponseBytes();
             int length = data.Length;
             // The whole response is buffered in memory before it is written, and the returned
@@ -221,12 +230,8 @@ namespace Launcher
                     }
                 }
                 request = CreateRequest(URL, query, IsGet, Referrer);
-                foreach (var kvp in AddHeadersData) {
-                    request.Headers.Add(kvp.Key, kvp.Value);
-                }
                 result.Agent = GetUserAgent();
                 result.URL = request.RequestUri.AbsoluteUri;
-                request.Timeout = IntConstants.Constant(524);
                 // ServicePointManager.SecurityProtocol is process-wide, so these bits stay on for
                 // every later request in the process. OR-ing keeps the protocols that are already
                 // enabled.
@@ -290,6 +295,9 @@ namespace Launcher
                         Logger.GetInstance().LogException(ex);
                         Logger.GetInstance().LogException(readException);
                     }
+                }
+                else {
+                    Logger.GetInstance().LogException(ex);
                 }
             }
             finally {

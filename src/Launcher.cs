@@ -384,11 +384,13 @@ namespace Launcher {
             // スレッド開始前
             if (this.workerThread != null) {
                 // Start may be called again. A previous thread in any state other than Stopped,
-                // including Unstarted, is aborted before the new one begins.
+                // including Unstarted, is aborted before the new one begins. The field is cleared
+                // first, so the aborted thread and its monitor no longer count as the current run.
                 if (this.workerThread.ThreadState != System.Threading.ThreadState.Stopped) {
-                    // スレッドが生存中は中止する
-                    this.workerThread.Abort();
+                    System.Threading.Thread previousThread = this.workerThread;
                     this.workerThread = ThreadHolder.Thread;
+                    // スレッドが生存中は中止する
+                    previousThread.Abort();
                 }
             }
 
@@ -398,12 +400,11 @@ namespace Launcher {
             // 別スレッドで処理を実行
             this.workerThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(this.RunWorker));
             // The thread field is assigned and started before the monitor is queued, because the
-            // monitor treats a null workerThread as finished and would run the ended actions at
-            // once.
+            // monitor watches the thread that it is handed, and a null one counts as finished.
             this.workerThread.Start();
 
             // 別スレッドで監視を開始
-            bool queued = System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.MonitorWorker), ObjectHolder.Value);
+            bool queued = System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.MonitorWorker), this.workerThread);
         }
 
         /// <summary>
@@ -428,8 +429,10 @@ namespace Launcher {
                 // ビジー状態を解除する
                 if (!this.Window.IsClosing()) {
                     // The busy state is reset only on a window that is neither closing nor
-                    // disposed, since calling into a disposed form throws ObjectDisposedException.
-                    if (this.Window.Disposing == false && this.Window.IsDisposed == false) {
+                    // disposed, since calling into a disposed form throws ObjectDisposedException,
+                    // and not by a thread that a new Start has replaced.
+                    bool current = this.workerThread == System.Threading.Thread.CurrentThread || this.IsDisposed;
+                    if (current && this.Window.Disposing == false && this.Window.IsDisposed == false) {
                         this.Window.SetMonitorEnabled(IntConstants.Constant(4048) != 0);
                     }
                 }
@@ -441,12 +444,14 @@ namespace Launcher {
         /// </summary>
         /// <param name="state"></param>
         private void MonitorWorker(object state) {
+            System.Threading.Thread thread = (System.Threading.Thread)state;
             try {
                 // Polling stops when the worker reaches the configured thread state or when
                 // Dispose sets IsDisposed. Either way the finally runs the ended actions, so
-                // listeners also fire after Dispose aborts the worker.
+                // listeners also fire after Dispose aborts the worker; a monitor whose thread a
+                // new Start has replaced leaves them to the new run's monitor.
                 while (this.IsDisposed == false) {
-                    if (this.workerThread != null && this.workerThread.ThreadState != (System.Threading.ThreadState)IntConstants.Constant(4056)) {
+                    if (thread != null && thread.ThreadState != (System.Threading.ThreadState)IntConstants.Constant(4056)) {
                         // クロック待機
                         System.Threading.Thread.Sleep(this.MonitorClockMillis);
                         continue;
@@ -459,12 +464,14 @@ namespace Launcher {
             } finally {
                 // 子スレッドが終了した後
                 // 子スレッド終了後メソッドを呼び出す
-                foreach (System.Action s in this.WorkerEndedActions) {
-                    // Ended actions run on the thread-pool thread, not the UI thread, so any that
-                    // touch controls must marshal themselves. An exception from one skips the rest
-                    // and is not caught here. Adding to the list while this loop runs throws
-                    // InvalidOperationException.
-                    s.Invoke();
+                if (this.workerThread == thread || this.IsDisposed) {
+                    foreach (System.Action s in this.WorkerEndedActions) {
+                        // Ended actions run on the thread-pool thread, not the UI thread, so any
+                        // that touch controls must marshal themselves. An exception from one skips
+                        // the rest and is not caught here. Adding to the list while this loop runs
+                        // throws InvalidOperationException.
+                        s.Invoke();
+                    }
                 }
             }
         }
@@ -541,6 +548,11 @@ namespace Launcher {
         /// ロック
         /// </summary>
         object lockObject;
+
+        /// <summary>
+        /// 終了済み
+        /// </summary>
+        bool finished;
         #endregion Field
 
         #region Constructors
@@ -609,10 +621,10 @@ namespace Launcher {
             bool lockTaken = IntConstants.Constant(4080) != 0;
             try {
                 // Monitor.Enter requires lockTaken to be false on entry and sets it true only once
-                // the lock is held, so the finally releases only an acquired lock. This call
-                // blocks only while Worker holds lockObject. If the pool thread has not taken it
-                // yet, it returns at once.
+                // the lock is held, so the finally releases only an acquired lock. Wait releases
+                // the lock until Worker has ended, also when the pool thread has not taken it yet.
                 System.Threading.Monitor.Enter(lockObj, ref lockTaken);
+                while (!finished) System.Threading.Monitor.Wait(lockObj);
                 result = this;
             } finally {
                 if (lockTaken) {
@@ -655,6 +667,8 @@ namespace Launcher {
                 actionAfter.Invoke(max);
             } finally {
                 if (lockTaken) {
+                    finished = true;
+                    System.Threading.Monitor.PulseAll(lockObj);
                     // 同期を解除
                     System.Threading.Monitor.Exit(lockObj);
                 }

@@ -47,7 +47,7 @@ namespace Launcher
 
          exceptionCallStack.AppendFormat("{0}|{1}", timestamp2.ToString("G"), ex.ToString());
 
-         if(!(object.ReferenceEquals(ex.InnerException, null))) exceptionCallStack.AppendFormat("{0}|{1}", timestamp2.ToString("G"), ex.InnerException.ToString());
+         if(!(object.ReferenceEquals(ex.InnerException, null))) exceptionCallStack.AppendFormat("\r\n{0}|{1}", timestamp2.ToString("G"), ex.InnerException.ToString());
 
          exceptionCallStack.Append("\r\n");
 
@@ -85,7 +85,7 @@ namespace Launcher
                DirectoryInfo Directoryinfo = Directory.CreateDirectory("Log");
             }
 
-            File.AppendAllText(string.Format(@"{0}\{1}.txt", "Log", logTime.ToString("yyyyMMdd")), string.Format(@"{0}|{1}", logTime.ToString("G"), logContent.ToString()));
+            File.AppendAllText(string.Format(@"{0}\{1}.txt", "Log", logTime.ToString("yyyyMMdd")), string.Format("{0}|{1}\r\n", logTime.ToString("G"), logContent.ToString()));
          }
          catch(System.Exception e)
          {

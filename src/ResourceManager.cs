@@ -74,8 +74,9 @@ namespace Launcher
       }
 
       /// <summary>
-      /// The first form runs the message loop and blocks until it closes. Later calls show their
-      /// form modally.
+      /// The first form becomes the context's main form, and the message loop blocks until the main
+      /// form of that time closes, so SwitchForm can hand the loop on. Later calls show their form
+      /// modally.
       /// </summary>
       internal void RunMainForm(System.Windows.Forms.Form objForm)
       {
@@ -83,7 +84,7 @@ namespace Launcher
          {
             MessageBoxHelper.IsCustomMessageBox = false;
             sysAppContext.MainForm = objForm;
-            System.Windows.Forms.Application.Run(objForm);
+            System.Windows.Forms.Application.Run(sysAppContext);
          }
          else
          {

@@ -66,9 +66,13 @@ namespace Launcher.Tests
 
         static bool LogHolds(string logFile, string text)
         {
+            // Shared for writing, so this read never makes the worker's log append fail.
             try
             {
-                return File.ReadAllText(logFile).Contains(text);
+                using (StreamReader reader = new StreamReader(new FileStream(logFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    return reader.ReadToEnd().Contains(text);
+                }
             }
             catch (IOException)
             {
@@ -143,6 +147,25 @@ namespace Launcher.Tests
                 Raise(button, "OnMouseLeave", EventArgs.Empty);
                 Assert.Equal(refreshes + 2, form.Refreshes);
                 Assert.Same(baseImage, button.GetResizableRectImage());
+            }
+        }
+
+        [Fact]
+        public void PauseAndRefresh_draws_once_and_the_same_bitmap_set_again_stays_usable()
+        {
+            using (BlendBackgroundForm form = new BlendBackgroundForm { ClientSize = new Size(40, 40) })
+            using (Bitmap image = new Bitmap(40, 40))
+            {
+                form.Show();
+                form.PauseAndRefresh();
+                // Only a refresh that ran creates the blank background bitmap.
+                Assert.NotNull(form.BackgroundBitmap);
+
+                form.ResumeRefresh();
+                form.BackgroundBitmap = image;
+                form.BackgroundBitmap = image;
+                form.RefreshBackground();
+                Assert.Equal(40, image.Width);
             }
         }
 

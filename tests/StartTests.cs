@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -96,16 +96,35 @@ namespace Launcher.Tests
         {
             List<int> after = new List<int>();
             int actions = 0;
-            using (ManualResetEvent started = new ManualResetEvent(false))
-            {
-                StepRunner runner = StepRunner.Run(1, 3, 1, 10, value => { actions++; started.Set(); }, after.Add);
-                // The worker holds the lock from before its first action until its last call.
-                Assert.True(started.WaitOne(5000));
-                Assert.Same(runner, runner.Lock());
-            }
+            // Chained at once, so Lock may come before the pool thread has started the worker.
+            StepRunner runner = StepRunner.Run(1, 3, 1, 10, value => actions++, after.Add);
+            Assert.Same(runner, runner.Lock());
             Assert.Equal(new[] { 1, 2, 3, 3 }, after);
             // The inner range reads 0 to 0 on the blank tables: one step per value, one at the end.
             Assert.Equal(4, actions);
+        }
+
+        [Fact]
+        public void SwitchForm_hands_the_message_loop_on_to_the_new_main_form()
+        {
+            bool closedInLoop = false;
+            using (Form splash = new Form())
+            using (Form main = new Form())
+            {
+                splash.Shown += delegate { LauncherContext.GetInstance().SwitchForm(splash, main); };
+                main.Shown += delegate { main.BeginInvoke(new Action(main.Close)); };
+                main.FormClosed += delegate { closedInLoop = true; };
+                try
+                {
+                    LauncherContext.GetInstance().RunMainForm(splash);
+                }
+                finally
+                {
+                    MessageBoxHelper.IsCustomMessageBox = true;
+                }
+                Assert.True(splash.IsDisposed);
+                Assert.True(closedInLoop);
+            }
         }
 
         [Fact]
