@@ -399,8 +399,8 @@ namespace Launcher {
 
             // 別スレッドで処理を実行
             this.workerThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(this.RunWorker));
-            // The thread field is assigned and started before the monitor is queued, because the
-            // monitor watches the thread that it is handed, and a null one counts as finished.
+            // The thread is started before the monitor is queued with it, and the monitor watches
+            // that thread.
             this.workerThread.Start();
 
             // 別スレッドで監視を開始
@@ -451,7 +451,7 @@ namespace Launcher {
                 // listeners also fire after Dispose aborts the worker; a monitor whose thread a
                 // new Start has replaced leaves them to the new run's monitor.
                 while (this.IsDisposed == false) {
-                    if (thread != null && thread.ThreadState != (System.Threading.ThreadState)IntConstants.Constant(4056)) {
+                    if (thread.ThreadState != (System.Threading.ThreadState)IntConstants.Constant(4056)) {
                         // クロック待機
                         System.Threading.Thread.Sleep(this.MonitorClockMillis);
                         continue;
