@@ -459,10 +459,8 @@ namespace Launcher
         /// </summary>
         internal void StopMonitor()
         {
-            if (monitorEnabled)
-            {
-                return;
-            }
+            // The monitor flag is not tested: a worker's run sets it as its busy state, so a
+            // running worker is stopped whatever the flag holds.
             if (monitorWorker == null)
             {
                 return;

@@ -53,24 +53,27 @@ namespace Launcher
                 if (registryKey == null)
                 {
                     registryKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(StringTable.Get(1929));
-                    registryKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(StringTable.Get(1929)).CreateSubKey(StringTable.Get(1984));
+                    // Each parent key is closed once its subkey is open.
+                    using (Microsoft.Win32.RegistryKey parentKey = registryKey) registryKey = parentKey.CreateSubKey(StringTable.Get(1984));
                     registryKey.SetValue(StringTable.Get(1997), Environment.CurrentDirectory, (Microsoft.Win32.RegistryValueKind)IntConstants.Constant(428));
                 }
                 else
                 {
+                    registryKey.Close();
                     registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(StringTable.Get(2012));
                     if (registryKey != null)
                     {
+                        registryKey.Close();
                         // The old key is removed before the new subkey is created. DeleteSubKey
                         // throws InvalidOperationException if that key still has subkeys, so it
                         // must be a leaf.
                         Microsoft.Win32.Registry.LocalMachine.DeleteSubKey(StringTable.Get(2012));
-                        registryKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(StringTable.Get(1929)).CreateSubKey(StringTable.Get(1984));
+                        using (Microsoft.Win32.RegistryKey parentKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(StringTable.Get(1929))) registryKey = parentKey.CreateSubKey(StringTable.Get(1984));
                         registryKey.SetValue(StringTable.Get(1997), Environment.CurrentDirectory, (Microsoft.Win32.RegistryValueKind)IntConstants.Constant(432));
                     }
                     else
                     {
-                        registryKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(StringTable.Get(1929)).CreateSubKey(StringTable.Get(1984));
+                        using (Microsoft.Win32.RegistryKey parentKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(StringTable.Get(1929))) registryKey = parentKey.CreateSubKey(StringTable.Get(1984));
                         registryKey.SetValue(StringTable.Get(1997), Environment.CurrentDirectory, (Microsoft.Win32.RegistryValueKind)IntConstants.Constant(436));
                     }
                 }

@@ -214,5 +214,27 @@ namespace Launcher.Tests
                 }
             }
         }
+
+        [Fact]
+        public void StopMonitor_aborts_a_running_worker_while_monitoring_is_enabled()
+        {
+            using (BlendBackgroundForm form = new BlendBackgroundForm { ClientSize = new Size(40, 40) })
+            using (ManualResetEvent started = new ManualResetEvent(false))
+            using (ManualResetEvent aborted = new ManualResetEvent(false))
+            {
+                form.Show();
+                form.SetMonitorEnabled(true);
+                Assert.True(form.StartMonitor(worker =>
+                {
+                    try { started.Set(); Thread.Sleep(10000); } catch (ThreadAbortException) { aborted.Set(); }
+                }, null, null));
+                Assert.True(started.WaitOne(5000));
+                form.SetMonitorEnabled(true);
+
+                form.StopMonitor();
+
+                Assert.True(aborted.WaitOne(3000));
+            }
+        }
     }
 }
