@@ -113,7 +113,7 @@ namespace Launcher
         /// </summary>
         static string GetPidFilePath(string a)
         {
-            return Path.Combine(GetDataDirectory(a), StringJoiner2.Concatenate(a, StringTable.GetString(1392)));
+            return Path.Combine(GetDataDirectory(a), a + StringTable.GetString(1392));
         }
         /// <summary>
         /// Creates the folder on first use, so callers can read and write without checking.

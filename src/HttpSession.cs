@@ -150,7 +150,7 @@ namespace Launcher
             if (string.IsNullOrEmpty(Query)) {
                 return CreateRequest(URL, IsGet, Referrer);
             }
-            return CreateRequest(StringJoiner3.Concatenate(URL, StringTable.Get(2620), Query), IsGet, Referrer);
+            return CreateRequest(URL + StringTable.Get(2620) + Query, IsGet, Referrer);
         }
         private HttpWebRequest CreateBodyRequest(string URL, string Query, bool IsGet, string Referrer)
         {
@@ -192,19 +192,19 @@ namespace Launcher
             // code, or no data when reading failed, so it throws here and no file is written.
             var result = Fetch(Url, AddData, IsGet, Referrer);
             if (result.StatusCode == 0 || result.ResponseData == null) {
-                throw new WebException(StringJoiner2.Concatenate("Download failed: ", Url));
+                throw new WebException("Download failed: " + Url);
             }
             var data = result.GetResponseBytes();
             int length = data.Length;
             // The whole response is buffered in memory before it is written, and the returned
             // length is that byte count.
-            FileHelper2.WriteAllBytes(filename, data);
+            File.WriteAllBytes(filename, data);
             return length;
         }
         internal FetchResult Fetch(string URL, Dictionary<string, string> Data, bool IsGet, string Referrer)
         {
-            var request = HttpRequestHolder.Request;
-            var response = HttpResponseHolder.Response;
+            HttpWebRequest request = null;
+            HttpWebResponse response = null;
             var result = new FetchResult();
             try {
                 var query = string.Empty;
@@ -303,7 +303,7 @@ namespace Launcher
             finally {
                 if (response != null) {
                     response.Close();
-                    response = HttpResponseHolder.Response;
+                    response = null;
                 }
             }
             // Apart from thread aborts, failures are reported through the result's fields rather

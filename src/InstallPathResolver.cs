@@ -18,12 +18,12 @@ namespace Launcher
         /// </summary>
         static InstallPathResolver()
         {
-            string[] array = StringArrayFactory.CreateStringArray(IntConstants.Constant(464));
+            string[] array = new string[IntConstants.Constant(464)];
             array[IntConstants.Constant(468)] = StringTable.Get(2012);
             array[IntConstants.Constant(472)] = StringTable.Get(2084);
             array[IntConstants.Constant(476)] = StringTable.Get(2161);
             InstallPathResolver.launcherKeyPaths = array;
-            string[] array2 = StringArrayFactory.CreateStringArray(IntConstants.Constant(480));
+            string[] array2 = new string[IntConstants.Constant(480)];
             array2[IntConstants.Constant(484)] = StringTable.Get(2232);
             array2[IntConstants.Constant(488)] = StringTable.Get(2311);
             array2[IntConstants.Constant(492)] = StringTable.Get(2390);
@@ -47,7 +47,7 @@ namespace Launcher
             // Registry writes happen only when the launcher executable sits in the current
             // directory. All three branches below store that directory under the same subkey and
             // value name.
-            if (new FileInfo(StringJoiner2.Concatenate(Environment.CurrentDirectory, StringTable.Get(1910))).Exists)
+            if (new FileInfo(Environment.CurrentDirectory + StringTable.Get(1910)).Exists)
             {
                 Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(StringTable.Get(1929));
                 if (registryKey == null)
@@ -81,13 +81,13 @@ namespace Launcher
                 {
                     // This reads back the value just written, so the check below tests the current
                     // directory again.
-                    InstallPathResolver.cachedLauncherPath = StringUnbox.ToString(registryKey.GetValue(StringTable.Get(1997)));
+                    InstallPathResolver.cachedLauncherPath = (string)registryKey.GetValue(StringTable.Get(1997));
                     if (InstallPathResolver.ContainsLauncherExecutable(InstallPathResolver.cachedLauncherPath))
                     {
                         registryKey.Close();
                         return InstallPathResolver.cachedLauncherPath;
                     }
-                    InstallPathResolver.cachedLauncherPath = StringHolder.Text;
+                    InstallPathResolver.cachedLauncherPath = null;
                 }
             }
             // Convert.ToString(0) yields "0". The registry search runs while the cached path is
@@ -97,7 +97,7 @@ namespace Launcher
                 // Keys are tried in array order, and the first value naming a folder that holds
                 // the executable wins.
                 string[] array = InstallPathResolver.launcherKeyPaths;
-                for (int i = IntConstants.Constant(440); i < StringArrayLength.Length(array); i += IntConstants.Constant(444))
+                for (int i = IntConstants.Constant(440); i < array.Length; i += IntConstants.Constant(444))
                 {
                     string keyPath = array[i];
                     Microsoft.Win32.RegistryKey registryKey2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyPath);
@@ -109,13 +109,13 @@ namespace Launcher
                             {
                                 using (registryKey2)
                                 {
-                                    InstallPathResolver.cachedLauncherPath = StringUnbox.ToString(registryKey2.GetValue(StringTable.Get(1997)));
+                                    InstallPathResolver.cachedLauncherPath = (string)registryKey2.GetValue(StringTable.Get(1997));
                                     if (InstallPathResolver.ContainsLauncherExecutable(InstallPathResolver.cachedLauncherPath))
                                     {
                                         registryKey2.Close();
                                         return InstallPathResolver.cachedLauncherPath;
                                     }
-                                    InstallPathResolver.cachedLauncherPath = StringHolder.Text;
+                                    InstallPathResolver.cachedLauncherPath = null;
                                 }
                             }
                         }
@@ -127,7 +127,7 @@ namespace Launcher
 
         private static bool ContainsLauncherExecutable(string path)
         {
-            return new FileInfo(StringJoiner2.Concatenate(path, StringTable.Get(1910))).Exists;
+            return new FileInfo(path + StringTable.Get(1910)).Exists;
         }
 
         internal static string GetInstallDirectory()
@@ -137,7 +137,7 @@ namespace Launcher
                 return InstallPathResolver.cachedInstallDirectory;
             }
             string[] array = InstallPathResolver.installKeyPaths;
-            for (int i = IntConstants.Constant(448); i < StringArrayLength.Length(array); i += IntConstants.Constant(452))
+            for (int i = IntConstants.Constant(448); i < array.Length; i += IntConstants.Constant(452))
             {
                 string keyPath = array[i];
                 Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyPath);
@@ -145,7 +145,7 @@ namespace Launcher
                 {
                     using (registryKey)
                     {
-                        string text = StringUnbox.ToString(registryKey.GetValue(StringTable.Get(1997)));
+                        string text = (string)registryKey.GetValue(StringTable.Get(1997));
                         registryKey.Close();
                         // Directory.Exists returns false for null or empty text, so a missing
                         // value only moves on to the next key.

@@ -102,7 +102,7 @@ namespace Launcher {
         /// </summary>
         private void InitializeComponent() {
             // リソースをロード
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(System.Type.GetTypeFromHandle(ReflectedTypeHandle2.GetTypeHandle()));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MessageDialog));
             // コントロールをインスタンス化
             this.closeButton = new QuavaVel.CommonUI.Controls.BlendButton();
             this.okButton = new QuavaVel.CommonUI.Controls.BlendButton();
@@ -114,11 +114,11 @@ namespace Launcher {
             // closeButton
             // 
             this.closeButton.BackColor = System.Drawing.Color.Transparent;
-            this.closeButton.BackgroundImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(20716)))));
+            this.closeButton.BackgroundImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(20716))));
             this.closeButton.BackgroundImageLayout = (System.Windows.Forms.ImageLayout)IntConstants.Constant(3860);
-            this.closeButton.BaseImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(20767)))));
+            this.closeButton.BaseImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(20767))));
             this.closeButton.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.closeButton.HoverImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(20806)))));
+            this.closeButton.HoverImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(20806))));
             this.closeButton.Location = new System.Drawing.Point(IntConstants.Constant(3864), IntConstants.Constant(3868));
             this.closeButton.MovableTitleBar = IntConstants.Constant(3872) != 0;
             this.closeButton.Name = StringTable.Get(17662);
@@ -129,11 +129,11 @@ namespace Launcher {
             // okButton
             // 
             this.okButton.BackColor = System.Drawing.Color.Transparent;
-            this.okButton.BackgroundImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(21417)))));
+            this.okButton.BackgroundImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(21417))));
             this.okButton.BackgroundImageLayout = (System.Windows.Forms.ImageLayout)IntConstants.Constant(3888);
-            this.okButton.BaseImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(21464)))));
+            this.okButton.BaseImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(21464))));
             this.okButton.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.okButton.HoverImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(21499)))));
+            this.okButton.HoverImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(21499))));
             this.okButton.Location = new System.Drawing.Point(IntConstants.Constant(3892), IntConstants.Constant(3896));
             this.okButton.MovableTitleBar = IntConstants.Constant(3900) != 0;
             this.okButton.Name = StringTable.Get(21536);
@@ -144,11 +144,11 @@ namespace Launcher {
             // cancelButton
             // 
             this.cancelButton.BackColor = System.Drawing.Color.Transparent;
-            this.cancelButton.BackgroundImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(21551)))));
+            this.cancelButton.BackgroundImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(21551))));
             this.cancelButton.BackgroundImageLayout = (System.Windows.Forms.ImageLayout)IntConstants.Constant(3916);
-            this.cancelButton.BaseImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(21596)))));
+            this.cancelButton.BaseImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(21596))));
             this.cancelButton.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.cancelButton.HoverImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(21629)))));
+            this.cancelButton.HoverImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(21629))));
             this.cancelButton.Location = new System.Drawing.Point(IntConstants.Constant(3920), IntConstants.Constant(3924));
             this.cancelButton.MovableTitleBar = IntConstants.Constant(3928) != 0;
             this.cancelButton.Name = StringTable.Get(21664);
@@ -159,11 +159,11 @@ namespace Launcher {
             // messageLabel
             // 
             this.messageLabel.BackColor = System.Drawing.Color.Transparent;
-            this.messageLabel.BackgroundImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(17503)))));
+            this.messageLabel.BackgroundImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(17503))));
             this.messageLabel.BackgroundImageLayout = (System.Windows.Forms.ImageLayout)IntConstants.Constant(3944);
-            this.messageLabel.BaseImage = ImageHolder.Image;
+            this.messageLabel.BaseImage = null;
             this.messageLabel.HorzAlignment = (System.Drawing.StringAlignment)IntConstants.Constant(3948);
-            this.messageLabel.HoverImage = ImageHolder.Image;
+            this.messageLabel.HoverImage = null;
             this.messageLabel.LabelColor = System.Drawing.Color.White;
             this.messageLabel.LabelFont = new System.Drawing.Font(StringTable.Get(17558), (float)IntConstants.SingleConstant(3952), ((System.Drawing.FontStyle)((IntConstants.Constant(3956)))), ((System.Drawing.GraphicsUnit)(IntConstants.Constant(3960))), ((byte)(IntConstants.Constant(3964))));
             this.messageLabel.LabelMessage = StringTable.Get(21379);
@@ -177,8 +177,8 @@ namespace Launcher {
             // MessageDialog
             // 
             this.AutoScaleMode = (System.Windows.Forms.AutoScaleMode)IntConstants.Constant(3996);
-            this.BackgroundImage = ImageUnbox.ToImage(((System.Drawing.Image) (resources.GetObject(StringTable.Get(15937)))));
-            this.BackgroundBitmap = ImageUnbox.ToImage(resources.GetObject(StringTable.Get(15980)));
+            this.BackgroundImage = ((System.Drawing.Image) (resources.GetObject(StringTable.Get(15937))));
+            this.BackgroundBitmap = (System.Drawing.Image)resources.GetObject(StringTable.Get(15980));
             this.ClientSize = new System.Drawing.Size(IntConstants.Constant(4000), IntConstants.Constant(4004));
             this.Controls.Add(this.closeButton);
             this.Controls.Add(this.okButton);
@@ -388,7 +388,7 @@ namespace Launcher {
                 // first, so the aborted thread and its monitor no longer count as the current run.
                 if (this.workerThread.ThreadState != System.Threading.ThreadState.Stopped) {
                     System.Threading.Thread previousThread = this.workerThread;
-                    this.workerThread = ThreadHolder.Thread;
+                    this.workerThread = null;
                     // スレッドが生存中は中止する
                     previousThread.Abort();
                 }
@@ -502,7 +502,7 @@ namespace Launcher {
                     Window.Activate();
                 }
                 // 生存オブジェクトを削除する
-                this.workerThread = ThreadHolder.Thread;
+                this.workerThread = null;
             }
         }
         #endregion Method
@@ -607,7 +607,7 @@ namespace Launcher {
         /// </summary>
         /// <returns></returns>
         private StepRunner Start() {
-            bool queued = System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.Worker), ObjectHolder.Value);
+            bool queued = System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.Worker), null);
             return this;
         }
 
@@ -616,7 +616,7 @@ namespace Launcher {
         /// </summary>
         /// <returns></returns>
         internal StepRunner Lock() {
-            StepRunner result = ZipFileHolder.ZipFile;
+            StepRunner result = null;
             object lockObj = lockObject;
             bool lockTaken = IntConstants.Constant(4080) != 0;
             try {

@@ -57,7 +57,7 @@ namespace Launcher
                 try
                 {
                     player.Stop();
-                    player = MediaPlayerHolder.Player;
+                    player = null;
                 }
                 catch (Exception)
                 {
