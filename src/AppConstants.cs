@@ -11,7 +11,7 @@ namespace Launcher
    {
       internal static readonly bool IsDebugBuild = IntConstants.Constant(0) != 0;
       internal static readonly string LauncherFileName = StringTable.GetString(1);
-      internal static System.Drawing.Icon AppIcon = Resources2.Icon;
+      internal static System.Drawing.Icon AppIcon = Resources.Icon;
       internal static readonly int RetryCount = IntConstants.Constant(4);
       internal static readonly string ServerUrl = StringTable.GetString(10);
       internal static readonly List<string> ServerUrls = new System.Collections.Generic.List<string>()

@@ -83,7 +83,7 @@ namespace Launcher
 			this.lblMessage.HorzAlignment = StringAlignment.Center;
 			this.lblMessage.HoverImage = null;
 			this.lblMessage.LabelColor = Color.White;
-			this.lblMessage.LabelFont = new Font(Resources2.CysaNoFont, 9f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			this.lblMessage.LabelFont = new Font(Resources.CysaNoFont, 9f, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.lblMessage.LabelMessage = "MessageBox";
 			this.lblMessage.Location = new Point(0, 27);
 			this.lblMessage.MovableTitleBar = false;

@@ -154,13 +154,13 @@ namespace Launcher
 
       private static byte[] LoadAssemblyResource(string resourceName)
       {
-         if(resourceName == "ICSharpCode.SharpZipLib") return Resources2.ICSharpCode_SharpZipLib;
+         if(resourceName == "ICSharpCode.SharpZipLib") return Resources.ICSharpCode_SharpZipLib;
 
-         if(resourceName == "Interop.MediaPlayer") return Resources2.Interop_MediaPlayer;
+         if(resourceName == "Interop.MediaPlayer") return Resources.Interop_MediaPlayer;
 
-         if(resourceName == "Newtonsoft.Json") return Resources2.Newtonsoft_Json;
+         if(resourceName == "Newtonsoft.Json") return Resources.Newtonsoft_Json;
 
-         if(resourceName == "HtmlAgilityPack") return Resources2.HtmlAgilityPack;
+         if(resourceName == "HtmlAgilityPack") return Resources.HtmlAgilityPack;
 
          return null;
       }

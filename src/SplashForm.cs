@@ -17,7 +17,7 @@ namespace Launcher
         /// </summary>
         internal SplashForm()
         {
-            Bitmap image = Resources2.frame_real;
+            Bitmap image = Resources.frame_real;
             this.ClientSize = image.Size;
             this.BackgroundBitmap = image;
             this.Load += new EventHandler(this.SplashForm_Load);

@@ -175,7 +175,7 @@ namespace Launcher.Tests
             string logFile = Path.Combine("Log", DateTime.Now.ToString("yyyyMMdd") + ".txt");
             if (File.Exists(logFile)) File.Delete(logFile);
             SplashForm splash = new SplashForm();
-            Assert.Equal(Resources2.frame_real.Size, splash.ClientSize);
+            Assert.Equal(Resources.frame_real.Size, splash.ClientSize);
 
             splash.Show();
             // Nothing is pumped until the worker has logged, so no close from the monitor can

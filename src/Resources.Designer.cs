@@ -5,13 +5,13 @@ namespace Launcher
 
     [GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [System.Diagnostics.DebuggerNonUserCode]
-    internal sealed class Resources2
+    internal sealed class Resources
     {
         private static System.Resources.ResourceManager resourceMan;
 
         private static System.Globalization.CultureInfo resourceCulture;
 
-        internal Resources2()
+        internal Resources()
         {
         }
 
@@ -22,7 +22,7 @@ namespace Launcher
             {
                 if ((object.ReferenceEquals(resourceMan, null)))
                 {
-                    System.Resources.ResourceManager temp = new System.Resources.ResourceManager("QuavaVel.Properties.Resources", typeof(Resources2).Assembly);
+                    System.Resources.ResourceManager temp = new System.Resources.ResourceManager("QuavaVel.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
