@@ -101,7 +101,7 @@ namespace Launcher
             if (this.InvokeRequired)
             {
                 Action<bool> w__MethodInvoker = this.SetMonitorEnabled;
-                object w__Result = this.Invoke(w__MethodInvoker, new object[] { enabled });
+                this.Invoke(w__MethodInvoker, new object[] { enabled });
             }
             else
             {
@@ -311,13 +311,13 @@ namespace Launcher
             }
             finally
             {
-                bool l_d1 = NativeMethods.ReleaseDC(IntPtr.Zero, l_screenDc) > 0;
+                NativeMethods.ReleaseDC(IntPtr.Zero, l_screenDc);
                 if (l_hBitmap != IntPtr.Zero)
                 {
-                    var l_d2 = NativeMethods.SelectObject(l_memDc, l_oldBits);
-                    var l_d3 = NativeMethods.DeleteObject(l_hBitmap);
+                    NativeMethods.SelectObject(l_memDc, l_oldBits);
+                    NativeMethods.DeleteObject(l_hBitmap);
                 }
-                bool l_d4 = NativeMethods.DeleteDC(l_memDc);
+                NativeMethods.DeleteDC(l_memDc);
                 l_bitmap.Dispose();
             }
         }
@@ -371,7 +371,7 @@ namespace Launcher
             {
                 Action w__MethodBase = this.RefreshBackground;
                 // Invoke blocks the worker thread until the UI thread has rendered.
-                object w__Result = this.Invoke(w__MethodBase);
+                this.Invoke(w__MethodBase);
             }
             else
             {

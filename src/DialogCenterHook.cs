@@ -21,9 +21,9 @@ namespace Launcher {
       }
       NativeMethods.CallWndProcInfo message = ((NativeMethods.CallWndProcInfo) (Marshal.PtrToStructure(lParam, typeof(NativeMethods.CallWndProcInfo))));
       IntPtr hook = hookHandle;
-      if (((int) (message).message) == IntConstants.Constant(4476)) {
+      if (((int) message.message) == IntConstants.Constant(4476)) {
         try {
-          CenterWindow((message).hwnd);
+          CenterWindow(message.hwnd);
         } catch (Exception ) {
         } finally {
           // In finally, so the hook is removed even if centering throws; exceptions are swallowed

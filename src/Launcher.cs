@@ -69,7 +69,7 @@ namespace Launcher {
                 return (int)dialog.ShowDialog(owner) == IntConstants.Constant(3848);
             } finally {
                 if (dialog != null) {
-                    ((System.IDisposable)dialog).Dispose();
+                    dialog.Dispose();
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace Launcher {
                 return (int)dialog.ShowDialog() == IntConstants.Constant(3856);
             } finally {
                 if (dialog != null) {
-                    ((System.IDisposable)dialog).Dispose();
+                    dialog.Dispose();
                 }
             }
         }
@@ -165,7 +165,7 @@ namespace Launcher {
             this.messageLabel.HorzAlignment = (System.Drawing.StringAlignment)IntConstants.Constant(3948);
             this.messageLabel.HoverImage = null;
             this.messageLabel.LabelColor = System.Drawing.Color.White;
-            this.messageLabel.LabelFont = new System.Drawing.Font(StringTable.Get(17558), (float)IntConstants.SingleConstant(3952), ((System.Drawing.FontStyle)((IntConstants.Constant(3956)))), ((System.Drawing.GraphicsUnit)(IntConstants.Constant(3960))), ((byte)(IntConstants.Constant(3964))));
+            this.messageLabel.LabelFont = new System.Drawing.Font(StringTable.Get(17558), IntConstants.SingleConstant(3952), ((System.Drawing.FontStyle)((IntConstants.Constant(3956)))), ((System.Drawing.GraphicsUnit)(IntConstants.Constant(3960))), ((byte)(IntConstants.Constant(3964))));
             this.messageLabel.LabelMessage = StringTable.Get(21379);
             this.messageLabel.Location = new System.Drawing.Point(IntConstants.Constant(3968), IntConstants.Constant(3972));
             this.messageLabel.MovableTitleBar = IntConstants.Constant(3976) != 0;
@@ -404,7 +404,7 @@ namespace Launcher {
             this.workerThread.Start();
 
             // 別スレッドで監視を開始
-            bool queued = System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.MonitorWorker), this.workerThread);
+            System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.MonitorWorker), this.workerThread);
         }
 
         /// <summary>
@@ -607,7 +607,7 @@ namespace Launcher {
         /// </summary>
         /// <returns></returns>
         private StepRunner Start() {
-            bool queued = System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.Worker), null);
+            System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.Worker), null);
             return this;
         }
 

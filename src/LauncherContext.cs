@@ -16,7 +16,7 @@ namespace Launcher
       /// </summary>
       private LauncherContext()
       {
-         Logger mw = Logger.GetInstance();
+         Logger.GetInstance();
          appPath = System.Windows.Forms.Application.ExecutablePath;
 
          sysAppContext = new System.Windows.Forms.ApplicationContext();
@@ -89,7 +89,7 @@ namespace Launcher
          else
          {
             sysAppContext.MainForm = objForm;
-            System.Windows.Forms.DialogResult ds = objForm.ShowDialog();
+            objForm.ShowDialog();
          }
       }
 

@@ -53,7 +53,7 @@ namespace Launcher
 
          if(!(Directory.Exists("Log")))
          {
-            DirectoryInfo di = Directory.CreateDirectory("Log");
+            Directory.CreateDirectory("Log");
          }
 
          // The relative Log folder resolves against the current working directory. There is one
@@ -82,7 +82,7 @@ namespace Launcher
 
             if(!(Directory.Exists("Log")))
             {
-               DirectoryInfo Directoryinfo = Directory.CreateDirectory("Log");
+               Directory.CreateDirectory("Log");
             }
 
             File.AppendAllText(string.Format(@"{0}\{1}.txt", "Log", logTime.ToString("yyyyMMdd")), string.Format("{0}|{1}\r\n", logTime.ToString("G"), logContent.ToString()));

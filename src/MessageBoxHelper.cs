@@ -50,7 +50,7 @@ namespace Launcher
             if (owner.InvokeRequired)
             {
                 Action<string, Form> w__MethodInvoker = ShowMessage;
-                object w__Result = owner.Invoke(w__MethodInvoker, new object[] { message, owner });
+                owner.Invoke(w__MethodInvoker, new object[] { message, owner });
                 return;
             }
             // Only the handle is passed as owner. Reading Handle creates the window handle if it
@@ -61,7 +61,7 @@ namespace Launcher
                 MessageDialog2.ShowMessage(l_owner, message, StringTable.GetString(21057));
                 return;
             }
-            DialogResult l_result = MessageBox.Show(l_owner, message, StringTable.GetString(21057), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(l_owner, message, StringTable.GetString(21057), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Launcher
                 MessageDialog2.ShowMessage(message, StringTable.GetString(21057));
                 return;
             }
-            DialogResult l_result = MessageBox.Show(message, StringTable.GetString(21057), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(message, StringTable.GetString(21057), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Launcher
             if (owner.InvokeRequired)
             {
                 Action<string, Form> w__MethodInvoker = ShowWarning;
-                object w__Result = owner.Invoke(w__MethodInvoker, new object[] { message, owner });
+                owner.Invoke(w__MethodInvoker, new object[] { message, owner });
                 return;
             }
             WindowWrapper l_owner = new WindowWrapper(owner.Handle);
@@ -98,7 +98,7 @@ namespace Launcher
                 MessageDialog2.ShowMessage(l_owner, message, StringTable.GetString(20905));
                 return;
             }
-            DialogResult l_result = MessageBox.Show(l_owner, message, StringTable.GetString(20905), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            MessageBox.Show(l_owner, message, StringTable.GetString(20905), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Launcher
                 MessageDialog2.ShowMessage(message, StringTable.GetString(20905));
                 return;
             }
-            DialogResult l_result = MessageBox.Show(message, StringTable.GetString(20905), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            MessageBox.Show(message, StringTable.GetString(20905), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>

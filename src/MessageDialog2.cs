@@ -26,7 +26,7 @@ namespace Launcher
 				// CenterParent relies on the owner passed to ShowDialog below.
 				messageBox.StartPosition = FormStartPosition.CenterParent;
 				// Blocks until the dialog closes; the using block then disposes it.
-				DialogResult dialogResult = messageBox.ShowDialog(owner);
+				messageBox.ShowDialog(owner);
 			}
 		}
 		internal static void ShowMessage(string message, string title)
@@ -34,7 +34,7 @@ namespace Launcher
 			using (MessageDialog2 messageBox = new MessageDialog2(message, title))
 			{
 				messageBox.StartPosition = FormStartPosition.CenterScreen;
-				DialogResult dialogResult = messageBox.ShowDialog();
+				messageBox.ShowDialog();
 			}
 		}
 		private void InitializeComponent()
