@@ -23,9 +23,9 @@ namespace Launcher
         /// <summary>
         /// File errors are ignored.
         /// </summary>
-        internal static void DeletePidFile(string a)
+        internal static void DeletePidFile(string name)
         {
-            string path = GetPidFilePath(a);
+            string path = GetPidFilePath(name);
 
             try
             {
@@ -38,17 +38,17 @@ namespace Launcher
             }
         }
         /// <summary>
-        /// An unreadable or non-numeric PID file throws before process b is killed. In that case
+        /// An unreadable or non-numeric PID file throws before the process is killed. In that case
         /// the catch leaves both the process and the file as they were.
         /// </summary>
-        internal static void DeletePidFile(string a, int b)
+        internal static void DeletePidFile(string name, int processId)
         {
-            string path = GetPidFilePath(a);
+            string path = GetPidFilePath(name);
 
             try
             {
                 int.Parse(File.ReadAllText(path).Trim());
-                Process process = Process.GetProcessById(b);
+                Process process = Process.GetProcessById(processId);
 
                 if (process != null)
                     process.Kill();
@@ -68,9 +68,9 @@ namespace Launcher
         /// <summary>
         /// Replaces any earlier file. Write failures are ignored.
         /// </summary>
-        internal static void WritePidFile(string a)
+        internal static void WritePidFile(string name)
         {
-            string path = GetPidFilePath(a);
+            string path = GetPidFilePath(name);
 
             try
             {
@@ -86,9 +86,9 @@ namespace Launcher
         /// GetProcessById throws when no such process exists, so that case falls through to the
         /// table constant.
         /// </summary>
-        internal static int GetRunningProcessId(string a)
+        internal static int GetRunningProcessId(string name)
         {
-            string path = GetPidFilePath(a);
+            string path = GetPidFilePath(name);
 
             if (File.Exists(path))
             {
@@ -111,16 +111,16 @@ namespace Launcher
         /// <summary>
         /// The file name is the given name plus a suffix from StringTable.
         /// </summary>
-        static string GetPidFilePath(string a)
+        static string GetPidFilePath(string name)
         {
-            return Path.Combine(GetDataDirectory(a), a + StringTable.GetString(1392));
+            return Path.Combine(GetDataDirectory(name), name + StringTable.GetString(1392));
         }
         /// <summary>
         /// Creates the folder on first use, so callers can read and write without checking.
         /// </summary>
-        static string GetDataDirectory(string a)
+        static string GetDataDirectory(string name)
         {
-            string directory = Path.Combine(Environment.GetFolderPath((Environment.SpecialFolder)IntConstants.Constant(156)), a);
+            string directory = Path.Combine(Environment.GetFolderPath((Environment.SpecialFolder)IntConstants.Constant(156)), name);
 
             if (!Directory.Exists(directory))
             {

@@ -15,21 +15,21 @@ namespace Launcher
         /// </summary>
         static Random random = new Random();
 
-        internal static int Next(int a)
+        internal static int Next(int maxValue)
         {
-            return random.Next(a);
+            return random.Next(maxValue);
         }
-        internal static int Next(int a, int b)
+        internal static int Next(int minValue, int maxValue)
         {
-            return random.Next(a, b);
+            return random.Next(minValue, maxValue);
         }
         internal static double NextDouble()
         {
             return random.NextDouble();
         }
-        internal static void NextBytes(byte[] a)
+        internal static void NextBytes(byte[] buffer)
         {
-            random.NextBytes(a);
+            random.NextBytes(buffer);
         }
     }
 }

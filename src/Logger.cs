@@ -33,9 +33,9 @@ namespace Launcher
 
          StringBuilder exceptionCallStack = new StringBuilder(st.Length*50);
 
-         DateTime timestamp2 = System.DateTime.Now;
+         DateTime timestamp = System.DateTime.Now;
 
-         exceptionCallStack.AppendFormat("ExceptionTime : {0}\n", timestamp2.ToString("G"));
+         exceptionCallStack.AppendFormat("ExceptionTime : {0}\n", timestamp.ToString("G"));
 
          foreach(StackFrame fr in st)
          {
@@ -45,9 +45,9 @@ namespace Launcher
             exceptionCallStack.AppendFormat("Class Name : {0}, Method Name : {1}, Line Number : {2}\n", mb.ReflectedType != null ? mb.ReflectedType.Name : string.Empty, mb.Name, fr.GetFileLineNumber());
          }
 
-         exceptionCallStack.AppendFormat("{0}|{1}", timestamp2.ToString("G"), ex.ToString());
+         exceptionCallStack.AppendFormat("{0}|{1}", timestamp.ToString("G"), ex.ToString());
 
-         if(!(object.ReferenceEquals(ex.InnerException, null))) exceptionCallStack.AppendFormat("\r\n{0}|{1}", timestamp2.ToString("G"), ex.InnerException.ToString());
+         if(!(object.ReferenceEquals(ex.InnerException, null))) exceptionCallStack.AppendFormat("\r\n{0}|{1}", timestamp.ToString("G"), ex.InnerException.ToString());
 
          exceptionCallStack.Append("\r\n");
 
@@ -58,14 +58,14 @@ namespace Launcher
 
          // The relative Log folder resolves against the current working directory. There is one
          // file per local day, named yyyyMMdd.txt.
-         File.AppendAllText(string.Format(@"{0}\{1}.txt", "Log", timestamp2.ToString("yyyyMMdd")), exceptionCallStack.ToString());
+         File.AppendAllText(string.Format(@"{0}\{1}.txt", "Log", timestamp.ToString("yyyyMMdd")), exceptionCallStack.ToString());
       }
 
       /// <summary>
       /// Any failure is caught and written to the console, so this method never throws to its
       /// caller, unlike LogException.
       /// </summary>
-      internal void LogMessage(string tog)
+      internal void LogMessage(string message)
       {
          try
          {
@@ -76,7 +76,7 @@ namespace Launcher
             string fileName = frame.GetFileName();
             var logContent = new StringBuilder(method.Name.Length + (fileName ?? string.Empty).Length + 15);
 
-            logContent.AppendFormat("{0}.{1}({2}) - {3}", fileName, method.Name, frame.GetFileLineNumber(), tog);
+            logContent.AppendFormat("{0}.{1}({2}) - {3}", fileName, method.Name, frame.GetFileLineNumber(), message);
 
             DateTime logTime = System.DateTime.Now;
 

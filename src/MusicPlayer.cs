@@ -27,17 +27,17 @@ namespace Launcher
         /// Stops any current track first, so a missing file leaves nothing playing. Setup errors
         /// are swallowed, and the caller gets no signal.
         /// </summary>
-        internal void Play(string a)
+        internal void Play(string fileName)
         {
             Stop();
 
-            if (!File.Exists(a))
+            if (!File.Exists(fileName))
                 return;
 
             try
             {
                 player = new MediaPlayer.MediaPlayerClass();
-                player.FileName = a;
+                player.FileName = fileName;
                 player.Volume = IntConstants.Constant(144);
 
                 player.Play();
