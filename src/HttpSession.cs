@@ -176,17 +176,17 @@ namespace Launcher
             }
             return CreateQueryRequest(URL, Query, IsGet, Referrer);
         }
-        internal int Download(RequestInfo param, bool en, Dictionary<string, string> AddData, bool IsGet, string Referrer)
+        internal int Download(RequestInfo param, bool markComplete, Dictionary<string, string> AddData, bool IsGet, string Referrer)
         {
-            // Complete runs only when en is true, and only after the file has been written. If the
-            // download throws, it is never called.
-            var length = Download(param.URL, param.GetFilePath(), en, AddData, IsGet, Referrer);
-            if (en) {
+            // Complete runs only when markComplete is true, and only after the file has been written.
+            // If the download throws, it is never called.
+            var length = Download(param.URL, param.GetFilePath(), markComplete, AddData, IsGet, Referrer);
+            if (markComplete) {
                 param.Complete();
             }
             return length;
         }
-        internal int Download(string Url, string filename, bool en, Dictionary<string, string> AddData, bool IsGet, string Referrer)
+        internal int Download(string Url, string filename, bool markComplete, Dictionary<string, string> AddData, bool IsGet, string Referrer)
         {
             // Fetch catches request failures instead of throwing. A failed request leaves no status
             // code, or no data when reading failed, so it throws here and no file is written.

@@ -18,17 +18,17 @@ namespace Launcher
         /// </summary>
         static InstallPathResolver()
         {
-            string[] array = new string[IntConstants.Constant(464)];
-            array[IntConstants.Constant(468)] = StringTable.Get(2012);
-            array[IntConstants.Constant(472)] = StringTable.Get(2084);
-            array[IntConstants.Constant(476)] = StringTable.Get(2161);
-            InstallPathResolver.launcherKeyPaths = array;
-            string[] array2 = new string[IntConstants.Constant(480)];
-            array2[IntConstants.Constant(484)] = StringTable.Get(2232);
-            array2[IntConstants.Constant(488)] = StringTable.Get(2311);
-            array2[IntConstants.Constant(492)] = StringTable.Get(2390);
-            array2[IntConstants.Constant(496)] = StringTable.Get(2445);
-            InstallPathResolver.installKeyPaths = array2;
+            string[] launcherKeys = new string[IntConstants.Constant(464)];
+            launcherKeys[IntConstants.Constant(468)] = StringTable.Get(2012);
+            launcherKeys[IntConstants.Constant(472)] = StringTable.Get(2084);
+            launcherKeys[IntConstants.Constant(476)] = StringTable.Get(2161);
+            InstallPathResolver.launcherKeyPaths = launcherKeys;
+            string[] installKeys = new string[IntConstants.Constant(480)];
+            installKeys[IntConstants.Constant(484)] = StringTable.Get(2232);
+            installKeys[IntConstants.Constant(488)] = StringTable.Get(2311);
+            installKeys[IntConstants.Constant(492)] = StringTable.Get(2390);
+            installKeys[IntConstants.Constant(496)] = StringTable.Get(2445);
+            InstallPathResolver.installKeyPaths = installKeys;
             // Empty means "not resolved yet"; both getters treat null or empty as a cache miss.
             InstallPathResolver.cachedLauncherPath = string.Empty;
             InstallPathResolver.cachedInstallDirectory = string.Empty;
@@ -96,10 +96,10 @@ namespace Launcher
             {
                 // Keys are tried in array order, and the first value naming a folder that holds
                 // the executable wins.
-                string[] array = InstallPathResolver.launcherKeyPaths;
-                for (int i = IntConstants.Constant(440); i < array.Length; i += IntConstants.Constant(444))
+                string[] keyPaths = InstallPathResolver.launcherKeyPaths;
+                for (int i = IntConstants.Constant(440); i < keyPaths.Length; i += IntConstants.Constant(444))
                 {
-                    string keyPath = array[i];
+                    string keyPath = keyPaths[i];
                     Microsoft.Win32.RegistryKey registryKey2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyPath);
                     if (registryKey2 != null)
                     {
@@ -136,22 +136,22 @@ namespace Launcher
             {
                 return InstallPathResolver.cachedInstallDirectory;
             }
-            string[] array = InstallPathResolver.installKeyPaths;
-            for (int i = IntConstants.Constant(448); i < array.Length; i += IntConstants.Constant(452))
+            string[] keyPaths = InstallPathResolver.installKeyPaths;
+            for (int i = IntConstants.Constant(448); i < keyPaths.Length; i += IntConstants.Constant(452))
             {
-                string keyPath = array[i];
+                string keyPath = keyPaths[i];
                 Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyPath);
                 if (registryKey != null)
                 {
                     using (registryKey)
                     {
-                        string text = (string)registryKey.GetValue(StringTable.Get(1997));
+                        string directory = (string)registryKey.GetValue(StringTable.Get(1997));
                         registryKey.Close();
                         // Directory.Exists returns false for null or empty text, so a missing
                         // value only moves on to the next key.
-                        if (Directory.Exists(text))
+                        if (Directory.Exists(directory))
                         {
-                            InstallPathResolver.cachedInstallDirectory = text;
+                            InstallPathResolver.cachedInstallDirectory = directory;
                             return InstallPathResolver.cachedInstallDirectory;
                         }
                     }
@@ -159,19 +159,19 @@ namespace Launcher
             }
             // This is the fallback when no install key gives an existing directory. The directory
             // is cut from the launcher path at the last occurrence of the separator text.
-            string text2 = InstallPathResolver.GetInstallPathFromRegistry();
-            if (string.IsNullOrEmpty(text2))
+            string launcherPath = InstallPathResolver.GetInstallPathFromRegistry();
+            if (string.IsNullOrEmpty(launcherPath))
             {
                 // Returns empty rather than null, unlike GetInstallPathFromRegistry.
                 return string.Empty;
             }
-            int num = text2.LastIndexOf(StringTable.Get(2081));
-            if (num != IntConstants.Constant(456))
+            int separatorIndex = launcherPath.LastIndexOf(StringTable.Get(2081));
+            if (separatorIndex != IntConstants.Constant(456))
             {
-                string text3 = text2.Substring(IntConstants.Constant(460), num);
-                if (Directory.Exists(text3))
+                string directory = launcherPath.Substring(IntConstants.Constant(460), separatorIndex);
+                if (Directory.Exists(directory))
                 {
-                    InstallPathResolver.cachedInstallDirectory = text3;
+                    InstallPathResolver.cachedInstallDirectory = directory;
                     return InstallPathResolver.cachedInstallDirectory;
                 }
             }

@@ -21,14 +21,14 @@ namespace Launcher
 
          sysAppContext = new System.Windows.Forms.ApplicationContext();
 
-         int settingData = FileHelper.GetRunningProcessId(AppConstants.LauncherFileName);
+         int runningProcessId = FileHelper.GetRunningProcessId(AppConstants.LauncherFileName);
 
          // A stored value above 48 (49 or more) makes the user confirm before going on.
-         if(settingData > 48)
+         if(runningProcessId > 48)
          {
             if(MessageBoxHelper.ConfirmMessage(StringTable.GetString(592)))
             {
-               FileHelper.DeletePidFile(AppConstants.LauncherFileName, settingData);
+               FileHelper.DeletePidFile(AppConstants.LauncherFileName, runningProcessId);
             }
             else
             {
@@ -174,14 +174,14 @@ namespace Launcher
          try
          {
             NativeMethods.ThrowIfDebuggerAttached();
-            SplashForm ob = new SplashForm();
+            SplashForm splashForm = new SplashForm();
             try
             {
-               LauncherContext.GetInstance().RunMainForm(ob);
+               LauncherContext.GetInstance().RunMainForm(splashForm);
             }
             finally
             {
-               if(!(object.ReferenceEquals(ob, null))) ob.Dispose();
+               if(!(object.ReferenceEquals(splashForm, null))) splashForm.Dispose();
             }
          }
          catch(Exception ex)
