@@ -33,7 +33,7 @@ namespace Launcher
         private int blendAlpha = 255;
 
         /// <summary>
-        /// The _enable body move
+        /// Whether dragging the form body moves the window
         /// </summary>
         private bool enableBodyMove = false;
 
