@@ -42,10 +42,6 @@ namespace Launcher
         {
             return BitConverter.ToSingle(data, a);
         }
-        internal static float SingleConstant(int a)
-        {
-            return GetSingle(a);
-        }
         internal static double GetDouble(int a)
         {
             return BitConverter.ToDouble(data, a);

@@ -165,7 +165,7 @@ namespace Launcher {
             this.messageLabel.HorzAlignment = (System.Drawing.StringAlignment)IntConstants.Constant(3948);
             this.messageLabel.HoverImage = null;
             this.messageLabel.LabelColor = System.Drawing.Color.White;
-            this.messageLabel.LabelFont = new System.Drawing.Font(StringTable.Get(17558), IntConstants.SingleConstant(3952), ((System.Drawing.FontStyle)((IntConstants.Constant(3956)))), ((System.Drawing.GraphicsUnit)(IntConstants.Constant(3960))), ((byte)(IntConstants.Constant(3964))));
+            this.messageLabel.LabelFont = new System.Drawing.Font(StringTable.Get(17558), IntConstants.GetSingle(3952), ((System.Drawing.FontStyle)((IntConstants.Constant(3956)))), ((System.Drawing.GraphicsUnit)(IntConstants.Constant(3960))), ((byte)(IntConstants.Constant(3964))));
             this.messageLabel.LabelMessage = StringTable.Get(21379);
             this.messageLabel.Location = new System.Drawing.Point(IntConstants.Constant(3968), IntConstants.Constant(3972));
             this.messageLabel.MovableTitleBar = IntConstants.Constant(3976) != 0;
